@@ -16,7 +16,7 @@ namespace KitchenRivals.Simulation
         /// Hands out the first matching task in insertion order and marks it Active. Blocked tasks
         /// can be picked up again, and the caller must call Advance.
         /// </summary>
-        public StaffTask FindWork(EmployeeState employee) { if (employee == null) return null; foreach (var task in tasks) if ((task.status == StaffTaskStatus.Pending || task.status == StaffTaskStatus.Blocked) && task.requiredRole == employee.assignedRole) { task.status = StaffTaskStatus.Active; return task; } return null; }
+        public StaffTask FindWork(EmployeeState employee) { if (employee == null) return null; foreach (var task in tasks) if ((task.status == StaffTaskStatus.Queued || task.status == StaffTaskStatus.Blocked) && task.requiredRole == employee.assignedRole) { task.status = StaffTaskStatus.Active; return task; } return null; }
         /// <summary>
         /// Work done equals delta times effectiveness, capped at workRequired. For example, 2s at
         /// 1.5 adds 3. The third failed reach attempt cancels the task.
