@@ -13,6 +13,8 @@ namespace KitchenRivals.Tests
             "\"settings\":{\"masterVolume\":1.0,\"musicVolume\":0.8,\"soundEffectsVolume\":1.0,\"textScale\":1.0," +
             "\"subtitlesEnabled\":true,\"screenShakeEnabled\":true,\"reducedMotion\":false,\"colorVisionMode\":0,\"tutorialEnabled\":true}";
 
+        public static readonly TheoryData<int> Versions = new TheoryData<int> { 5, 4, 3, 2, 1 };
+
         private static string ProfileJson(int version)
         {
             var branding = version == 5 ? ",\"branding\":{\"colorKey\":\"ruby\",\"logoKey\":\"logo4\"}"
@@ -31,11 +33,7 @@ namespace KitchenRivals.Tests
             "{\"schemaVersion\":" + version + ",\"checksum\":\"" + checksum + "\",\"profile\":" + profileJson + "}";
 
         [Theory]
-        [InlineData(5)]
-        [InlineData(4)]
-        [InlineData(3)]
-        [InlineData(2)]
-        [InlineData(1)]
+        [MemberData(nameof(Versions))]
         public void TryLoadJson_UpgradesEachOlderSchema(int version)
         {
             var json = ProfileJson(version);
@@ -54,11 +52,7 @@ namespace KitchenRivals.Tests
         }
 
         [Theory]
-        [InlineData(5)]
-        [InlineData(4)]
-        [InlineData(3)]
-        [InlineData(2)]
-        [InlineData(1)]
+        [MemberData(nameof(Versions))]
         public void TryLoadJson_RefusesAnOlderSaveWithAWrongChecksum(int version)
         {
             var json = ProfileJson(version);
