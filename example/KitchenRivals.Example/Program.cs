@@ -33,9 +33,8 @@ namespace KitchenRivals.Example
         {
             if (args.Length != 1) { Console.Error.WriteLine("Usage: KitchenRivals.Example <save folder>"); return 2; }
             Application.persistentDataPath = args[0];
-            var hasSave = ProfileService.HasSavedProfile;
             var profile = ProfileService.Initialize();
-            if (hasSave) { Console.WriteLine($"Loaded {profile.DisplayName}: day {profile.currentDay}, {profile.coins} coins."); }
+            if (ProfileService.HasSavedProfile) { Console.WriteLine($"Loaded {profile.DisplayName}: day {profile.currentDay}, {profile.coins} coins."); }
             else { SetUp(profile); }
 
             var menu = MenuPricing.Validate(profile.menu, Recipes, profile.unlockedRecipeIds, 1, 4);
