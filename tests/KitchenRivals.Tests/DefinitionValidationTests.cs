@@ -6,8 +6,6 @@ namespace KitchenRivals.Tests
 {
     public sealed class DefinitionValidationTests
     {
-        private static CustomerArchetype Customer() => new CustomerArchetype { id = "student", displayName = "Student", budget = 10 };
-
         [Fact]
         public void Validate_RefusesABlankRequiredValueNamingIt()
         {
@@ -35,8 +33,7 @@ namespace KitchenRivals.Tests
             Assert.Throws<ArgumentOutOfRangeException>(() => new BusinessDayConfig { serviceDurationSeconds = 29.9f }.Validate());
             Assert.Throws<ArgumentOutOfRangeException>(() => new BusinessDayConfig { serviceDurationSeconds = 3601f }.Validate());
 
-            var customer = Customer();
-            customer.patienceMultiplier = 3.5f;
+            var customer = new CustomerArchetype { id = "student", displayName = "Student", budget = 10, patienceMultiplier = 3.5f };
             Assert.Throws<ArgumentOutOfRangeException>(() => customer.Validate());
             Assert.Throws<ArgumentOutOfRangeException>(() => new CityTrend { id = "t", displayName = "T", favoredTag = "x", demandMultiplier = 0.9f }.Validate());
             Assert.Throws<ArgumentOutOfRangeException>(() => new EmployeeDefinition { id = "ana", displayName = "Ana", effectiveness = 0.2f }.Validate());
