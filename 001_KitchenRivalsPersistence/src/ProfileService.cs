@@ -8,8 +8,8 @@ namespace KitchenRivals.Persistence
     public static class ProfileService
     {
         /// <summary>
-        /// Cached lazily; cleared by ResetStatics at subsystem registration so values do not carry
-        /// over between play sessions when domain reload is off.
+        /// Cached lazily; cleared by ResetStatics at subsystem registration, with the Saved
+        /// listeners, so values do not carry over between play sessions when domain reload is off.
         /// </summary>
         private static ProfileRepository repository;
         private static RestaurantProfile current;
@@ -132,6 +132,7 @@ namespace KitchenRivals.Persistence
         {
             repository = null;
             current = null;
+            Saved = null;
         }
     }
 }

@@ -213,7 +213,7 @@ namespace KitchenRivals.Simulation
         {
             if (player == null) throw new ArgumentNullException(nameof(player));
             var entries = new List<RankingEntry>();
-            entries.Add(Create(player.profileId, player.restaurantName, player.culinaryPrestige, player.citizenPreference, true));
+            entries.Add(Create(player.profileId, player.DisplayName, player.culinaryPrestige, player.citizenPreference, true));
             if (rivals != null)
                 foreach (var rival in rivals)
                     if (rival != null) entries.Add(Create(rival.id, rival.displayName, rival.culinaryPrestige, rival.citizenPreference, false));

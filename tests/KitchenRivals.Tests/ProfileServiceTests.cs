@@ -112,13 +112,17 @@ namespace KitchenRivals.Tests
         }
 
         [Fact]
-        public void ResetStatics_DropsTheCachedProfileButKeepsTheConfiguredFactory()
+        public void ResetStatics_DropsTheCachedProfileAndListenersButKeepsTheConfiguredFactory()
         {
             ProfileService.Configure(() => new RestaurantProfile { restaurantName = "Configured" });
             ProfileService.Configure(null);
             var first = ProfileService.Current;
+            var staleListenerRan = false;
+            ProfileService.Saved += _ => staleListenerRan = true;
             ResetStatics();
 
+            ProfileService.Save(ProfileService.Current);
+            Assert.False(staleListenerRan);
             Assert.NotSame(first, ProfileService.Current);
             Assert.Equal("Configured", ProfileService.Current.restaurantName);
             Assert.Equal("Configured", ProfileService.Initialize().restaurantName);

@@ -24,10 +24,11 @@ namespace KitchenRivals.Tests
             Assert.Equal(first.Take(2).Select(r => (r.culinaryPrestige, r.citizenPreference)), second.Take(2).Select(r => (r.culinaryPrestige, r.citizenPreference)));
             Assert.InRange(first[1].culinaryPrestige, 0.579f, 0.581f);
 
-            var player = new RestaurantProfile { profileId = "player", culinaryPrestige = 1f, citizenPreference = 0.9f, coins = 0 };
+            var player = new RestaurantProfile { profileId = "player", restaurantName = " ", culinaryPrestige = 1f, citizenPreference = 0.9f, coins = 0 };
             var ranking = RivalRanking.Build(player, first);
             Assert.Equal(new[] { "player", "a-rival", "b-rival" }, ranking.Select(entry => entry.id));
             Assert.Equal(new[] { 1, 2, 3 }, ranking.Select(entry => entry.rank));
+            Assert.Equal("My Restaurant", ranking[0].displayName);
             Assert.Equal((1, GameRunState.Victory), (player.neighborhoodRank, RunOutcome.Evaluate(player)));
         }
 

@@ -37,6 +37,9 @@ namespace KitchenRivals.Tests
             Assert.Equal("The staff roster is full.", StaffRoster.TryHire(profile, Server, "ben-1").reason);
             Assert.Equal("Not enough coins to hire this employee.", StaffRoster.TryHire(profile, Server, "ben-1", 2).reason);
             Assert.Equal((40, 1), (profile.coins, profile.employees.Count));
+
+            var loaded = new RestaurantProfile { coins = 100, employees = { null } };
+            Assert.True(StaffRoster.TryHire(loaded, Cook, "ana-1", 2).succeeded);
         }
 
         [Fact]
