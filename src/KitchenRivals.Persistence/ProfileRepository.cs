@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -321,28 +322,20 @@ namespace KitchenRivals.Persistence
             public int coins = 500;
             public string selectedLocationId = string.Empty;
             public int neighborhoodRank = 10;
-            public System.Collections.Generic.List<string>
-                unlockedRecipeIds = new();
-            public System.Collections.Generic.List<string>
-                ownedEquipmentIds = new();
-            public System.Collections.Generic.List<string>
-                ownedUpgradeIds = new();
-            public System.Collections.Generic.List<PlacedEquipmentState>
-                placedEquipment = new();
-            public System.Collections.Generic.List<LayoutZoneState>
-                layoutZones = new();
+            public List<string> unlockedRecipeIds = new();
+            public List<string> ownedEquipmentIds = new();
+            public List<string> ownedUpgradeIds = new();
+            public List<PlacedEquipmentState> placedEquipment = new();
+            public List<LayoutZoneState> layoutZones = new();
             public string floorThemeId = "classic-tile";
             public string wallThemeId = "classic-warm";
             public LocationPerksState locationPerks;
             public float culinaryPrestige;
             public float citizenPreference;
             public int layoutGridVersion;
-            public System.Collections.Generic.List<EmployeeState>
-                employees = new();
-            public System.Collections.Generic.List<MenuItemState>
-                menu = new();
-            public System.Collections.Generic.List<string>
-                completedTutorialSteps = new();
+            public List<EmployeeState> employees = new();
+            public List<MenuItemState> menu = new();
+            public List<string> completedTutorialSteps = new();
             public GameSettingsState settings = new();
         }
 
@@ -393,28 +386,20 @@ namespace KitchenRivals.Persistence
             public int coins = 500;
             public string selectedLocationId = string.Empty;
             public int neighborhoodRank = 10;
-            public System.Collections.Generic.List<string>
-                unlockedRecipeIds = new();
-            public System.Collections.Generic.List<string>
-                ownedEquipmentIds = new();
-            public System.Collections.Generic.List<string>
-                ownedUpgradeIds = new();
-            public System.Collections.Generic.List<PlacedEquipmentState>
-                placedEquipment = new();
-            public System.Collections.Generic.List<LayoutZoneState>
-                layoutZones = new();
+            public List<string> unlockedRecipeIds = new();
+            public List<string> ownedEquipmentIds = new();
+            public List<string> ownedUpgradeIds = new();
+            public List<PlacedEquipmentState> placedEquipment = new();
+            public List<LayoutZoneState> layoutZones = new();
             public string floorThemeId = "classic-tile";
             public string wallThemeId = "classic-warm";
             public LocationPerksState locationPerks;
             public float culinaryPrestige;
             public float citizenPreference;
             public int layoutGridVersion;
-            public System.Collections.Generic.List<EmployeeState>
-                employees = new();
-            public System.Collections.Generic.List<MenuItemState>
-                menu = new();
-            public System.Collections.Generic.List<string>
-                completedTutorialSteps = new();
+            public List<EmployeeState> employees = new();
+            public List<MenuItemState> menu = new();
+            public List<string> completedTutorialSteps = new();
             public GameSettingsState settings = new();
         }
 
@@ -465,27 +450,19 @@ namespace KitchenRivals.Persistence
             public int coins = 500;
             public string selectedLocationId = string.Empty;
             public int neighborhoodRank = 10;
-            public System.Collections.Generic.List<string>
-                unlockedRecipeIds = new();
-            public System.Collections.Generic.List<string>
-                ownedEquipmentIds = new();
-            public System.Collections.Generic.List<string>
-                ownedUpgradeIds = new();
-            public System.Collections.Generic.List<PlacedEquipmentState>
-                placedEquipment = new();
-            public System.Collections.Generic.List<LayoutZoneState>
-                layoutZones = new();
+            public List<string> unlockedRecipeIds = new();
+            public List<string> ownedEquipmentIds = new();
+            public List<string> ownedUpgradeIds = new();
+            public List<PlacedEquipmentState> placedEquipment = new();
+            public List<LayoutZoneState> layoutZones = new();
             public string floorThemeId = "classic-tile";
             public string wallThemeId = "classic-warm";
             public float culinaryPrestige;
             public float citizenPreference;
             public int layoutGridVersion;
-            public System.Collections.Generic.List<EmployeeState>
-                employees = new();
-            public System.Collections.Generic.List<MenuItemState>
-                menu = new();
-            public System.Collections.Generic.List<string>
-                completedTutorialSteps = new();
+            public List<EmployeeState> employees = new();
+            public List<MenuItemState> menu = new();
+            public List<string> completedTutorialSteps = new();
             public GameSettingsState settings = new();
         }
 
@@ -591,16 +568,16 @@ namespace KitchenRivals.Persistence
             public int currentDay = 1;
             public int coins = 500;
             public int neighborhoodRank = 10;
-            public System.Collections.Generic.List<string> unlockedRecipeIds = new();
-            public System.Collections.Generic.List<string> ownedEquipmentIds = new();
-            public System.Collections.Generic.List<string> ownedUpgradeIds = new();
-            public System.Collections.Generic.List<PlacedEquipmentState> placedEquipment = new();
+            public List<string> unlockedRecipeIds = new();
+            public List<string> ownedEquipmentIds = new();
+            public List<string> ownedUpgradeIds = new();
+            public List<PlacedEquipmentState> placedEquipment = new();
             public float culinaryPrestige;
             public float citizenPreference;
             public int layoutGridVersion;
-            public System.Collections.Generic.List<EmployeeState> employees = new();
-            public System.Collections.Generic.List<MenuItemState> menu = new();
-            public System.Collections.Generic.List<string> completedTutorialSteps = new();
+            public List<EmployeeState> employees = new();
+            public List<MenuItemState> menu = new();
+            public List<string> completedTutorialSteps = new();
             public GameSettingsState settings = new();
         }
 
@@ -625,20 +602,20 @@ namespace KitchenRivals.Persistence
             public int coins = 500;
             public string selectedLocationId = string.Empty;
             public int neighborhoodRank = 10;
-            public System.Collections.Generic.List<string> unlockedRecipeIds = new();
-            public System.Collections.Generic.List<string> ownedEquipmentIds = new();
-            public System.Collections.Generic.List<string> ownedUpgradeIds = new();
-            public System.Collections.Generic.List<PlacedEquipmentState> placedEquipment = new();
-            public System.Collections.Generic.List<LayoutZoneState> layoutZones = new();
+            public List<string> unlockedRecipeIds = new();
+            public List<string> ownedEquipmentIds = new();
+            public List<string> ownedUpgradeIds = new();
+            public List<PlacedEquipmentState> placedEquipment = new();
+            public List<LayoutZoneState> layoutZones = new();
             public string floorThemeId = "classic-tile";
             public string wallThemeId = "classic-warm";
             public LocationPerksState locationPerks;
             public float culinaryPrestige;
             public float citizenPreference;
             public int layoutGridVersion;
-            public System.Collections.Generic.List<EmployeeState> employees = new();
-            public System.Collections.Generic.List<MenuItemState> menu = new();
-            public System.Collections.Generic.List<string> completedTutorialSteps = new();
+            public List<EmployeeState> employees = new();
+            public List<MenuItemState> menu = new();
+            public List<string> completedTutorialSteps = new();
             public GameSettingsState settings = new();
         }
     }
