@@ -14,12 +14,12 @@ namespace KitchenRivals.Simulation
 
         public int schemaVersion = CurrentSchemaVersion;
         public string profileId = Guid.NewGuid().ToString("N");
-        public string restaurantName = "My Restaurant";
+        public string restaurantName = RestaurantBranding.DefaultRestaurantName;
         /// <summary>
         /// A blank or whitespace-only name falls back to the default label, so UI and branding
         /// never show an empty title.
         /// </summary>
-        public string DisplayName => string.IsNullOrWhiteSpace(restaurantName) ? "My Restaurant" : restaurantName.Trim();
+        public string DisplayName => string.IsNullOrWhiteSpace(restaurantName) ? RestaurantBranding.DefaultRestaurantName : restaurantName.Trim();
         public RestaurantBrandingState branding = new RestaurantBrandingState();
         public string BrandColorKey => RestaurantBranding.NormalizeKey(branding?.colorKey);
         public UnityEngine.Color BrandColor => RestaurantBranding.Color(BrandColorKey);
