@@ -189,7 +189,7 @@ namespace KitchenRivals.Simulation
             if (words.Length == 0) { return "KR"; }
             if (words.Length == 1)
             {
-                var only = Words(words[0]);
+                var only = Letters(words[0]);
                 if (only.Length == 0) { return "KR"; }
                 return (only.Length == 1 ? only : only.Substring(0, 2)).ToUpperInvariant();
             }
@@ -202,7 +202,7 @@ namespace KitchenRivals.Simulation
             return combined.Length == 0 ? "KR" : combined.ToUpperInvariant();
         }
 
-        private static string Words(string word)
+        private static string Letters(string word)
         {
             return Filter(word);
         }
